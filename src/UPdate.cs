@@ -35,6 +35,8 @@ namespace LorsaVo
             g_writebytes = 0;//写入数量
             txt_state.Text = "000/912";
             writestep = 0;
+            allcode = new System.IO.StreamReader(GetType().Assembly.GetManifestResourceStream("LorsaVo.firmware.hex")).ReadToEnd();//随程序附带的固件
+            cntcode = 0;
             while (stringopration() == true) { };    //提取数据
 
             //获取所有串口
@@ -331,6 +333,15 @@ namespace LorsaVo
 
 
        
+        private string GenerateCheckCode(int length)
+        {//产生指定位数的随机数字码
+            Random random = new Random();
+            string code = "";
+            for (int i = 0; i < length; i++)
+                code += random.Next(10).ToString();
+            return code;
+        }
+
         private void button1_Click(object sender, EventArgs e)
         {//点击激活的时候验证用户输入的固态激活码是否正确
             if (textBox2.Text != DesClass.DESEncrypt(textBox1.Text, "DES_KEY_"))
