@@ -94,7 +94,7 @@ namespace LorsaVo
             int length = 0;
             try
             {
-                while (allcode[cntcode + length] != ':' || length == 0) length++; //==0 是为了跳过开始标志     
+                while (cntcode + length < allcode.Length && (allcode[cntcode + length] != ':' || length == 0)) length++; //==0 是为了跳过开始标志     
                 temp = allcode.Substring(cntcode, length);
                 cntcode += length;
                 data1 = chartoint(temp[7]);
@@ -135,6 +135,7 @@ namespace LorsaVo
             }
             catch (Exception)
             {
+                MessageBox.Show("固件数据无效！", "错误");
                 return false;
             }
         }
@@ -147,6 +148,7 @@ namespace LorsaVo
             {
                 tempport.Close();
                 progressBar1.Value = 0;
+                btn_update.Enabled = true;
 
             }
             Array.Sort(port);
@@ -183,6 +185,7 @@ namespace LorsaVo
                 switch (Recvbuf[0])
                 {
                     case 0x32:        //接收完现有的数据，但没接受完全部数据    
+                        recvcnt = 0;
                         break;
 
                     case 0x00:        //接收数据异常
@@ -193,6 +196,7 @@ namespace LorsaVo
                         tempport.DataReceived -= comm_DataReceived;
                         tempport.Close();
                         step = 0;
+                        this.Invoke(new EventHandler(delegate { btn_update.Enabled = true; }));
                         MessageBox.Show("通信错误！", "错误");
                         Clear_Recvbuf();
                         break;
@@ -240,6 +244,7 @@ namespace LorsaVo
                                     progressBar1.Value = progressBar1.Maximum;
                                     progressBar1.Visible = false;
                                     progressBar1.Value = 0;
+                                    btn_update.Enabled = true;
                                 }));
                                 tempport.DataReceived -= comm_DataReceived;
                                 tempport.Close();
@@ -262,6 +267,7 @@ namespace LorsaVo
                 {
                     Recvbuf[recvcnt++] = (byte)tempport.ReadByte();
                     tempport.ReceivedBytesThreshold = 1;
+                    tempport.DataReceived -= comm_DataReceived;
                     tempport.DataReceived += comm_DataReceived;
                     RevDateOperation();
                 }
@@ -270,6 +276,9 @@ namespace LorsaVo
             {
                 recvcnt = 0;
                 tempport.Close();
+                step = 0;
+                this.Invoke(new EventHandler(delegate { btn_update.Enabled = true; }));
+                MessageBox.Show("通信错误！", "错误");
             }
         }
 
@@ -289,13 +298,14 @@ namespace LorsaVo
                     tempport.DataReceived -= comm_DataReceived;
                     tempport.DataReceived += comm_DataReceived;
                     step = 1;
-                    btn_update.Enabled = true;
+                    btn_update.Enabled = false;
                     sendcnt = 0;
                     tempport.Write(Send_Connect, 0, Send_Connect.Length);
                 }
                 catch (Exception)
                 {
                     tempport.Close();
+                    btn_update.Enabled = true;
                     txt_state.Text = "通信失败";
                     txt_state.ForeColor = Color.Red;
                     MessageBox.Show("串口无效！", "错误");

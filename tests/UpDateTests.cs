@@ -68,11 +68,10 @@ public class UpDateTests : IDisposable
         Get<ComboBox>("comb_port").SelectedItem = Port;
     }
 
-    // The board's answer and the runtime's DataReceived, played together.
+    // The board's answer and the runtime's DataReceived, played together as comm_DataReceived takes it.
     void Answer(byte answer)
     {
-        form.Recvbuf[0] = answer;
-        form.recvcnt = 1;
+        form.Recvbuf[form.recvcnt++] = answer;
         form.RevDateOperation();
     }
 
@@ -114,6 +113,12 @@ public class UpDateTests : IDisposable
         for (int i = 0; i < 32; i++) expected[i] = (byte)i;                          // 0x2800-0x281F
         new byte[] { 0xA5, 0x5A, 0xC3, 0x3C }.CopyTo(expected, 0x10000 - 0x2800);    // 0x10000-0x10003
         Assert.Equal(expected, form.hex);
+
+        var flags = BindingFlags.NonPublic | BindingFlags.Instance;       // a record cut short is told of
+        typeof(UpDate).GetField("allcode", flags).SetValue(form, ":020000040000FA\n:1028000000010203");
+        typeof(UpDate).GetField("cntcode", flags).SetValue(form, 0);
+        CloseBoxes(() => { while ((bool)typeof(UpDate).GetMethod("stringopration", flags).Invoke(form, null)) { } });
+        Assert.Equal(new[] { "错误" }, captions);
     }
 
     [Fact]
@@ -134,7 +139,9 @@ public class UpDateTests : IDisposable
         using (var board = new FileStream(BoardEnd, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
         {
             Click("btn_update_Click");
+            Assert.False(Get<Button>("btn_update").Enabled);          // no second start mid-transfer
             Assert.Equal(Connect, Read(board, 12));
+            Answer(0x32);                                             // the board wants more time
             Answer(0x06);
             Assert.Equal(Connect, Read(board, 12));
             Answer(0x06);
