@@ -37,7 +37,7 @@ namespace LorsaVo
             writestep = 0;
             allcode = new System.IO.StreamReader(GetType().Assembly.GetManifestResourceStream("LorsaVo.firmware.hex")).ReadToEnd();//随程序附带的固件
             cntcode = 0;
-            while (stringopration() == true) { };    //提取数据
+            while (ParseHexRecord()) { }    //提取数据
 
             //获取所有串口
             string[] port = SerialPort.GetPortNames();
@@ -87,7 +87,7 @@ namespace LorsaVo
                 return 0;
             }
         }
-        private bool stringopration() //解析字符串
+        private bool ParseHexRecord() //解析字符串
         {
             string temp;
             int data1, data2, add;

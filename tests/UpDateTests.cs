@@ -117,7 +117,7 @@ public class UpDateTests : IDisposable
         var flags = BindingFlags.NonPublic | BindingFlags.Instance;       // a record cut short is told of
         typeof(UpDate).GetField("allcode", flags).SetValue(form, ":020000040000FA\n:1028000000010203");
         typeof(UpDate).GetField("cntcode", flags).SetValue(form, 0);
-        CloseBoxes(() => { while ((bool)typeof(UpDate).GetMethod("stringopration", flags).Invoke(form, null)) { } });
+        CloseBoxes(() => { while ((bool)typeof(UpDate).GetMethod("ParseHexRecord", flags).Invoke(form, null)) { } });
         Assert.Equal(new[] { "错误" }, captions);
     }
 
