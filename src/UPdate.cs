@@ -178,7 +178,7 @@ namespace LorsaVo
             return temp;
         }
 
-        public void RevDateOperation()
+        public void RecvDataOperation()
         {
             if (recvcnt == 1)
             {
@@ -269,7 +269,7 @@ namespace LorsaVo
                     tempport.ReceivedBytesThreshold = 1;
                     tempport.DataReceived -= comm_DataReceived;
                     tempport.DataReceived += comm_DataReceived;
-                    RevDateOperation();
+                    RecvDataOperation();
                 }
             }
             catch (Exception)

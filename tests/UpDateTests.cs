@@ -72,7 +72,7 @@ public class UpDateTests : IDisposable
     void Answer(byte answer)
     {
         form.Recvbuf[form.recvcnt++] = answer;
-        form.RevDateOperation();
+        form.RecvDataOperation();
     }
 
     static byte[] Read(Stream board, int count)
