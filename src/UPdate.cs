@@ -45,8 +45,8 @@ namespace LorsaVo
             comb_port.Items.Clear();
             foreach (string s in port)
             {
-                tempport.PortName = s;
-                tempport.BaudRate = 115200;
+                serialPort.PortName = s;
+                serialPort.BaudRate = 115200;
                 comb_port.Items.Add(s);
             }
             progressBar1.Visible = false;
@@ -144,9 +144,9 @@ namespace LorsaVo
         {
             string[] port = SerialPort.GetPortNames();
 
-            if (tempport.IsOpen)
+            if (serialPort.IsOpen)
             {
-                tempport.Close();
+                serialPort.Close();
                 progressBar1.Value = 0;
                 btn_update.Enabled = true;
 
@@ -155,7 +155,7 @@ namespace LorsaVo
             comb_port.Items.Clear();
             foreach (string s in port)
             {
-                tempport.PortName = s;             //设置端口号：const
+                serialPort.PortName = s;             //设置端口号：const
                 comb_port.Items.Add(s);
             }
 
@@ -193,8 +193,8 @@ namespace LorsaVo
                         break;
 
                     case 0xff:        //串口关闭，接收中断
-                        tempport.DataReceived -= comm_DataReceived;
-                        tempport.Close();
+                        serialPort.DataReceived -= comm_DataReceived;
+                        serialPort.Close();
                         step = 0;
                         this.Invoke(new EventHandler(delegate { btn_update.Enabled = true; }));
                         MessageBox.Show("通信错误！", "错误");
@@ -207,12 +207,12 @@ namespace LorsaVo
                         {
                             step++;
                             recvcnt = 0;
-                            tempport.Write(Send_Connect, 0, Send_Connect.Length);
+                            serialPort.Write(Send_Connect, 0, Send_Connect.Length);
                             System.Threading.Thread.Sleep(50);
                         }
                         else if (step == 3)  //开始升级
                         {
-                            tempport.Write(Send_Update, 0, Send_Update.Length);
+                            serialPort.Write(Send_Update, 0, Send_Update.Length);
                             System.Threading.Thread.Sleep(10);
                             step = 4;                       //下一步，同步
                         }
@@ -232,7 +232,7 @@ namespace LorsaVo
                                 Sendbuf[131] = checksum(Sendbuf, 132);
                                 sendcnt += 128;
                             }));
-                            tempport.Write(Sendbuf, 0, 132);
+                            serialPort.Write(Sendbuf, 0, 132);
                             System.Threading.Thread.Sleep(20);
                             if (sendcnt == 912 * 128)//写完清除串口并关闭
                             {
@@ -246,8 +246,8 @@ namespace LorsaVo
                                     progressBar1.Value = 0;
                                     btn_update.Enabled = true;
                                 }));
-                                tempport.DataReceived -= comm_DataReceived;
-                                tempport.Close();
+                                serialPort.DataReceived -= comm_DataReceived;
+                                serialPort.Close();
                             }
                         }
                         break;
@@ -263,19 +263,19 @@ namespace LorsaVo
         {
             try
             {
-                if (tempport.IsOpen)
+                if (serialPort.IsOpen)
                 {
-                    Recvbuf[recvcnt++] = (byte)tempport.ReadByte();
-                    tempport.ReceivedBytesThreshold = 1;
-                    tempport.DataReceived -= comm_DataReceived;
-                    tempport.DataReceived += comm_DataReceived;
+                    Recvbuf[recvcnt++] = (byte)serialPort.ReadByte();
+                    serialPort.ReceivedBytesThreshold = 1;
+                    serialPort.DataReceived -= comm_DataReceived;
+                    serialPort.DataReceived += comm_DataReceived;
                     RecvDataOperation();
                 }
             }
             catch (Exception)
             {
                 recvcnt = 0;
-                tempport.Close();
+                serialPort.Close();
                 step = 0;
                 this.Invoke(new EventHandler(delegate { btn_update.Enabled = true; }));
                 MessageBox.Show("通信错误！", "错误");
@@ -294,17 +294,17 @@ namespace LorsaVo
                 progressBar1.Visible = true;
                 try
                 {
-                    if (!tempport.IsOpen) tempport.Open();
-                    tempport.DataReceived -= comm_DataReceived;
-                    tempport.DataReceived += comm_DataReceived;
+                    if (!serialPort.IsOpen) serialPort.Open();
+                    serialPort.DataReceived -= comm_DataReceived;
+                    serialPort.DataReceived += comm_DataReceived;
                     step = 1;
                     btn_update.Enabled = false;
                     sendcnt = 0;
-                    tempport.Write(Send_Connect, 0, Send_Connect.Length);
+                    serialPort.Write(Send_Connect, 0, Send_Connect.Length);
                 }
                 catch (Exception)
                 {
-                    tempport.Close();
+                    serialPort.Close();
                     btn_update.Enabled = true;
                     txt_state.Text = "通信失败";
                     txt_state.ForeColor = Color.Red;
@@ -318,9 +318,9 @@ namespace LorsaVo
 
         private void comb_port_SelectedIndexChanged(object sender, EventArgs e)
         {
-            tempport.PortName = comb_port.Text;
-            tempport.BaudRate = 115200;
-            tempport.DtrEnable = true;
+            serialPort.PortName = comb_port.Text;
+            serialPort.BaudRate = 115200;
+            serialPort.DtrEnable = true;
 
         }
         #endregion
@@ -336,7 +336,7 @@ namespace LorsaVo
 
         }
 
-        private System.IO.Ports.SerialPort tempport;
+        private System.IO.Ports.SerialPort serialPort;
 
         private string allcode;
         private int cntcode;

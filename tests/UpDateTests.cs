@@ -126,7 +126,7 @@ public class UpDateTests : IDisposable
     {
         ChooseBoard();
         Assert.Contains(Port, Get<ComboBox>("comb_port").Items.Cast<string>());
-        var port = Get<SerialPort>("tempport");
+        var port = Get<SerialPort>("serialPort");
         Assert.Equal(Port, port.PortName);
         Assert.Equal(115200, port.BaudRate);
         Assert.True(port.DtrEnable);
@@ -159,14 +159,14 @@ public class UpDateTests : IDisposable
             }
             Assert.Equal(form.hex.Take(912 * 128), image);
             Assert.Equal("升级完成！", Get<Label>("txt_state").Text);
-            Assert.False(Get<SerialPort>("tempport").IsOpen);
+            Assert.False(Get<SerialPort>("serialPort").IsOpen);
         }
     }
 
     [Fact]
     public void UpdateMistakesAreReported()
     {
-        var port = Get<SerialPort>("tempport");
+        var port = Get<SerialPort>("serialPort");
         CloseBoxes(() => Click("btn_update_Click"));                  // no port chosen
         Assert.Equal(new[] { "提示" }, captions);
         Assert.False(port.IsOpen);
