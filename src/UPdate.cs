@@ -65,7 +65,7 @@ namespace LorsaVo
 
         private int chartoint(char word) //字符转整数
         {
-            int temp = (int)word;
+            int temp = word;
             if (temp > 47 && temp < 58)     //0-9
             {
                 temp -= 48;
@@ -206,7 +206,6 @@ namespace LorsaVo
                         if (step < 3)   //3 次连接
                         {
                             step++;
-                            recvcnt = 0;
                             serialPort.Write(Send_Connect, 0, Send_Connect.Length);
                             System.Threading.Thread.Sleep(50);
                         }
